@@ -1,0 +1,185 @@
+using System;
+using System.Collections;
+using UnityEngine;
+using System.Reflection;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
+
+public class TUtilityBase
+{
+    /// <summary>
+    /// 获取哈希表值
+    /// </summary>
+    /// <param name="ht"></param>
+    /// <param name="keyName"></param>
+    /// <returns></returns>
+    public static ArrayList TryGetValueArr(Hashtable ht, string keyName)
+    {
+        try
+        {
+            if (ht.ContainsKey(keyName))
+            {
+                return (ArrayList)ht[keyName];
+            }
+        }
+        catch (Exception er)
+        {
+            TDebug.LogError(er.Message);
+        }
+        return null;
+    }
+    /// <summary>
+    /// 获取哈希表值
+    /// </summary>
+    /// <param name="ht"></param>
+    /// <param name="keyName"></param>
+    /// <returns></returns>
+    public static Hashtable TryGetValueHash(Hashtable ht, string keyName, bool debugError = true)
+    {
+        try
+        {
+            if (ht.ContainsKey(keyName))
+            {
+                return (Hashtable)ht[keyName];
+            }
+        }
+        catch (Exception er)
+        {
+            if (debugError)
+                TDebug.LogError(er.Message + " == " + keyName);
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 获取哈希表值
+    /// </summary>
+    /// <param name="ht"></param>
+    /// <param name="keyName"></param>
+    /// <returns></returns>
+    public static int TryGetValuei(Hashtable ht, string keyName, int defValue, bool debugError = true)
+    {
+        try
+        {
+            if (ht.ContainsKey(keyName))
+            {
+                int o;
+                if (int.TryParse(ht[keyName].ToString(), out o))
+                {
+                    return o;
+                }
+            }
+            return defValue;
+        }
+        catch (Exception er)
+        {
+            if (debugError)
+                TDebug.LogError(er.Message + " == " + keyName + " = " + defValue);
+            return defValue;
+        }
+
+    }
+
+    /// <summary>
+    /// 获取哈希表值
+    /// </summary>
+    /// <param name="ht"></param>
+    /// <param name="keyName"></param>
+    /// <returns></returns>
+    public static float TryGetValuef(Hashtable ht, string keyName, float defValue, bool debugError = true)
+    {
+        try
+        {
+            if (ht.ContainsKey(keyName))
+            {
+                float o;
+                if (float.TryParse(ht[keyName].ToString(), out o))
+                {
+                    return o;
+                }
+            }
+            return defValue;
+        }
+        catch (Exception er)
+        {
+            if (debugError)
+                TDebug.LogError(er.Message + " == " + keyName + " = " + defValue);
+            return defValue;
+        }
+    }
+
+    /// <summary>
+    /// 获取哈希表值
+    /// </summary>
+    /// <param name="ht"></param>
+    /// <param name="keyName"></param>
+    /// <returns></returns>
+    public static string TryGetValueStr(Hashtable ht, string keyName, string defValue, bool debugError = true)
+    {
+        try
+        {
+            if (ht.ContainsKey(keyName) && ht[keyName].ToString() != "")
+            {
+                return ht[keyName].ToString();
+            }
+            else
+            {
+                return defValue;
+            }
+        }
+        catch (Exception er)
+        {
+            if (debugError)
+                TDebug.LogError(er.Message + " == " + keyName + " = " + defValue);
+            return defValue;
+        }
+    }
+
+    /// <summary>
+    /// 深拷贝
+    /// </summary>
+    /// <typeparam name="T"></typeparam>
+    /// <param name="obj"></param>
+    /// <returns></returns>
+    public static T DeepCopy<T>(T obj)
+    {
+        if (obj == null)
+        {
+            return (T)obj;
+        }
+
+        if ((obj is string) || obj.GetType().IsValueType || obj.GetType().IsEnum)
+            return (T)obj;
+
+        object retval = Activator.CreateInstance(obj.GetType());
+
+        FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (FieldInfo field in fields)
+        {
+            try
+            {
+                object fieldValue = null;
+                if (obj is ICollection)
+                {
+                    using (MemoryStream memoryStream = new MemoryStream())
+                    {
+                        var formatter = new BinaryFormatter();
+                        formatter.Serialize(memoryStream, obj);
+                        memoryStream.Seek(0, SeekOrigin.Begin);
+                        retval = formatter.Deserialize(memoryStream);
+                        memoryStream.Close();
+                        fieldValue = retval;
+                    }
+                }
+                else
+                    fieldValue = DeepCopy(field.GetValue(obj));
+                field.SetValue(retval, fieldValue);
+            }
+            catch
+            {
+                // Catch any field specific exceptions here.
+            }
+        }
+        return (T)retval;
+    }
+}
