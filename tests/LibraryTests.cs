@@ -58,6 +58,22 @@ public class LibraryTests
     }
 
     [Fact]
+    public void EfloatKeepsItsValue()
+    {
+        foreach (float f in new[] { 1.5f, 3.14159f, -2.25f, 100.1f, 0f })
+        {
+            Efloat e = f;
+            Assert.Equal(f, (float)e);
+        }
+        Efloat speed = 1.5f;
+        speed++;
+        Assert.Equal(2.5f, (float)speed);
+        speed--;
+        Assert.True(speed.Equals((Efloat)1.5f));
+        Assert.True(speed.CompareTo((Efloat)2f) < 0);
+    }
+
+    [Fact]
     public void EstringAndEstringHardKeepTheirText()
     {
         Estring name = "abc 名字";
@@ -80,6 +96,10 @@ public class LibraryTests
             SetField(i, "m_int", (int)Field(i, "m_int") + 1);
             Assert.Equal(0, (int)i);
 
+            Efloat f = 1.5f;
+            SetField(f, "m_float", (double)Field(f, "m_float") + 1);
+            Assert.Equal(0f, (float)f);
+
             Elong l = 7L;
             SetField(l, "m_long", (long)Field(l, "m_long") + 1);
             Assert.Equal(int.MinValue, (long)l);
@@ -89,7 +109,7 @@ public class LibraryTests
             sb[1] = (char)(sb[1] ^ 1);
             Assert.Equal("", (string)s);
 
-            Assert.Equal(3, fired);
+            Assert.Equal(4, fired);
         }
         finally
         {

@@ -27,7 +27,7 @@ public class Efloat
             mask[1] = 0.5f + (float)rand.NextDouble();
         }
         m_mask = 0.7f;
-        m_meditor = value * (m_mask + 0.2f) + mask[0];
+        m_meditor = (double)value * (m_mask + 0.2f) + mask[0];
         m_float = m_meditor * m_mask;
     }
 
