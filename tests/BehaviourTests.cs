@@ -7,6 +7,23 @@ using Xunit;
 //像 Unity 那样加组件、发消息
 public class BehaviourTests
 {
+    //替身的屏幕就是标准输出
+    internal static string Screen(Action frame)
+    {
+        StringWriter screen = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(screen);
+        try
+        {
+            frame();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return screen.ToString();
+    }
+
     [Fact]
     public void FPSCounterShowsTheSmoothedRate()
     {
@@ -17,23 +34,16 @@ public class BehaviourTests
         Assert.Equal(Color.white, style.normal.textColor);
         Assert.Equal(60, Application.targetFrameRate);
 
-        StringWriter screen = new StringWriter();
-        TextWriter console = Console.Out;
-        Console.SetOut(screen);
-        try
+        string screen = Screen(() =>
         {
             FPSCounter.append = " !";
             Time.smoothDeltaTime = 0.04f;
             go.SendMessage("OnGUI");
             Time.smoothDeltaTime = 0.0001f;
             go.SendMessage("OnGUI");
-        }
-        finally
-        {
-            Console.SetOut(console);
             FPSCounter.append = "";
-        }
-        Assert.Equal(new[] { "25.0 fps !", "500.0 fps !", "" }, screen.ToString().Split(Environment.NewLine));
+        });
+        Assert.Equal(new[] { "25.0 fps !", "500.0 fps !", "" }, screen.Split(Environment.NewLine));
     }
 
     static void Moved(GameObject go, string message, float x, float y, float z)

@@ -41,7 +41,6 @@ public class TDebug : MonoBehaviour
                 string line = "";
                 StringBuilder cacheSb = new StringBuilder();
                 int index = 0;
-                sr.ReadToEnd();
                 while ((line = sr.ReadLine()) != null)//逐行读取
                 {
                     if (index > 6000)
