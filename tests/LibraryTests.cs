@@ -47,6 +47,10 @@ public class LibraryTests
         Assert.True(hp != (Eint)100);
         Assert.True(hp.Equals((Eint)99));
         Assert.True(hp.CompareTo((Eint)100) < 0);
+        Eint none = null;
+        Assert.True(none == null);
+        Assert.True(hp != null);
+        Assert.False(null == hp);
         Assert.NotEqual(99, (int)Field(hp, "m_int"));
 
         Elong gold = 9000000000L;
@@ -55,6 +59,9 @@ public class LibraryTests
         gold--;
         Assert.True(gold == (Elong)9000000000L);
         Assert.True(gold.CompareTo((Elong)1L) > 0);
+        Elong noGold = null;
+        Assert.True(noGold == null);
+        Assert.True(gold != null);
     }
 
     [Fact]
@@ -159,6 +166,8 @@ public class LibraryTests
 
     public class Inner { public int n; }
     public class Settings { public List<int> list; public Inner inner; public string title; }
+    [Serializable] public class Bag : ArrayList { public object tag; }
+    public class Node { public Node parent; public Node child; public int n; public Node(int n) { this.n = n; } }
 
     [Fact]
     public void DeepCopyCopiesTheWholeGraph()
@@ -174,5 +183,19 @@ public class LibraryTests
         Assert.Equal(new[] { 1, 2 }, a.list);
         Assert.Equal(3, a.inner.n);
         Assert.Null(TUtilityBase.DeepCopy<Settings>(null));
+
+        //集合、数组、无参构造缺失、父子互指
+        Bag bag = new Bag { 1 };
+        bag.tag = "red";
+        Bag bagCopy = TUtilityBase.DeepCopy(bag);
+        Assert.Equal(new object[] { 1 }, bagCopy.ToArray());
+        Assert.Equal("red", bagCopy.tag);
+        Assert.Equal(new[] { 1, 2 }, TUtilityBase.DeepCopy(new[] { 1, 2 }));
+        Node root = new Node(1);
+        root.child = new Node(2) { parent = root };
+        Node rootCopy = TUtilityBase.DeepCopy(root);
+        Assert.NotSame(root.child, rootCopy.child);
+        Assert.Equal(2, rootCopy.child.n);
+        Assert.Same(rootCopy, rootCopy.child.parent);
     }
 }

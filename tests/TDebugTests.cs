@@ -60,6 +60,16 @@ public class TDebugTests
         TDebug.Log("bye");
         go.SendMessage("OnDestroy");
         Assert.Contains("[DEBUG]bye\n", File.ReadAllText(path));
+
+        //日志文件被占用：错误照样显示，不再回到写不进的文件里
+        using (new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.None))
+        {
+            string locked = BehaviourTests.Screen(() => TDebug.LogError("e2"));
+            Assert.StartsWith("e2\n", locked);
+            Assert.Equal(2, locked.Split('\n').Length - 1);
+        }
+        TDebug.LogError("e3");
+        Assert.Contains("[ERROR]e3-", File.ReadAllText(path));
     }
 
     [Fact]

@@ -190,7 +190,11 @@ public class TDebug : MonoBehaviour
         }
         catch (Exception e)
         {
+            //写文件失败的错误不经 HandleLog，免得又去写这个文件
+            Application.logMessageReceived -= HandleLog;
             Debug.LogError(e.Message);
+            if (mInited)
+                Application.logMessageReceived += HandleLog;
         }
     }
 

@@ -150,9 +150,11 @@ public class Eint
     }
 
     public static bool operator ==(Eint lhs,Eint rhs) {
+        if ((object)lhs == null || (object)rhs == null) return (object)lhs == (object)rhs;
         return (int)lhs == (int)rhs;
     }
     public static bool operator !=(Eint lhs,Eint rhs) {
+        if ((object)lhs == null || (object)rhs == null) return (object)lhs != (object)rhs;
         return (int)lhs != (int)rhs;
     }
 
@@ -238,10 +240,12 @@ public class Elong
 
     public static bool operator ==(Elong lhs, Elong rhs)
     {
+        if ((object)lhs == null || (object)rhs == null) return (object)lhs == (object)rhs;
         return (long)lhs == (long)rhs;
     }
     public static bool operator !=(Elong lhs, Elong rhs)
     {
+        if ((object)lhs == null || (object)rhs == null) return (object)lhs != (object)rhs;
         return (long)lhs != (long)rhs;
     }
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using System.Reflection;
 using System.IO;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 
 public class TUtilityBase
@@ -141,7 +143,7 @@ public class TUtilityBase
     /// <typeparam name="T"></typeparam>
     /// <param name="obj"></param>
     /// <returns></returns>
-    public static T DeepCopy<T>(T obj)
+    public static T DeepCopy<T>(T obj, Dictionary<object, object> copies = null)
     {
         if (obj == null)
         {
@@ -151,28 +153,36 @@ public class TUtilityBase
         if ((obj is string) || obj.GetType().IsValueType || obj.GetType().IsEnum)
             return (T)obj;
 
-        object retval = Activator.CreateInstance(obj.GetType());
+        //集合（含数组）整个序列化，拷贝一次
+        object retval;
+        if (obj is ICollection)
+        {
+            using (MemoryStream memoryStream = new MemoryStream())
+            {
+                var formatter = new BinaryFormatter();
+                formatter.Serialize(memoryStream, obj);
+                memoryStream.Seek(0, SeekOrigin.Begin);
+                retval = formatter.Deserialize(memoryStream);
+                memoryStream.Close();
+            }
+            return (T)retval;
+        }
+
+        //父子互指时沿用已有的拷贝
+        if (copies == null)
+            copies = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+        if (copies.TryGetValue(obj, out retval))
+            return (T)retval;
+        //没有无参构造的类型不经构造函数建
+        retval = obj.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(obj.GetType()) : RuntimeHelpers.GetUninitializedObject(obj.GetType());
+        copies[obj] = retval;
 
         FieldInfo[] fields = obj.GetType().GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (FieldInfo field in fields)
         {
             try
             {
-                object fieldValue = null;
-                if (obj is ICollection)
-                {
-                    using (MemoryStream memoryStream = new MemoryStream())
-                    {
-                        var formatter = new BinaryFormatter();
-                        formatter.Serialize(memoryStream, obj);
-                        memoryStream.Seek(0, SeekOrigin.Begin);
-                        retval = formatter.Deserialize(memoryStream);
-                        memoryStream.Close();
-                        fieldValue = retval;
-                    }
-                }
-                else
-                    fieldValue = DeepCopy(field.GetValue(obj));
+                object fieldValue = DeepCopy(field.GetValue(obj), copies);
                 field.SetValue(retval, fieldValue);
             }
             catch
