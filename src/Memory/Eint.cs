@@ -82,8 +82,7 @@ public class Efloat
         if (obj is Efloat)
         {
             Efloat s2 = (Efloat)obj;
-            float s1 = (float)this;
-            return s1.CompareTo((float)s2);
+            return ((float)this).CompareTo((float)s2);
         }
         else
         {
@@ -181,8 +180,7 @@ public class Eint
         if (obj is Eint)
         {
             Eint s2 = (Eint)obj;
-            int s1 = (int)this;
-            return s1.CompareTo((int)s2);
+            return ((int)this).CompareTo((int)s2);
         }
         else
         {
@@ -282,8 +280,7 @@ public class Elong
         if (obj is Elong)
         {
             Elong s2 = (Elong)obj;
-            long s1 = (long)this;
-            return s1.CompareTo((long)s2);
+            return ((long)this).CompareTo((long)s2);
         }
         else
         {
@@ -355,7 +352,7 @@ public class Estring
 
     public override string ToString()
     {
-        return ((string)this).ToString();
+        return (string)this;
     }
 
     public override int GetHashCode()
@@ -408,7 +405,7 @@ namespace Encrypt
         }
         public override string ToString()
         {
-            return ((string)this).ToString();
+            return (string)this;
         }
 
         public override int GetHashCode()

@@ -147,11 +147,11 @@ public class TUtilityBase
     {
         if (obj == null)
         {
-            return (T)obj;
+            return obj;
         }
 
         if ((obj is string) || obj.GetType().IsValueType || obj.GetType().IsEnum)
-            return (T)obj;
+            return obj;
 
         //集合（含数组）整个序列化，拷贝一次
         object retval;
